@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class BombAttack : DAttackable{
+
+	private bool _isPlaying = false;
+	public GameObject bomb;
+	public float releaseDelay = 0f;
+
+	public override void attack(){
+		_isPlaying = true;
+
+		StartCoroutine (attackFunc());
+	}
+
+	public override bool isPlaying{
+		get{ return _isPlaying;}
+	}
+
+	private IEnumerator attackFunc(){
+
+		yield return new WaitForSeconds (releaseDelay);
+		GameObject arr = Instantiate (bomb, bomb.transform.position, bomb.transform.rotation) as GameObject;
+		arr.SetActive (true);
+		// The force is always toward world right, whatever the bomb rotation.
+		arr.GetComponent<Rigidbody2D> ().AddForce (Vector2.right*200);
+		yield return new WaitForSeconds (0.2f);
+
+		_isPlaying = false;
+	}
+}
