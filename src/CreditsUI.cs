@@ -11,6 +11,7 @@ public class CreditsUI : MonoBehaviour {
 	
 	public UIAtlas atlas1;
 	public UIFont font1;
+	public string url = "https://docs.google.com/document/export?format=txt&id=YOUR_DOCUMENT_ID&token=YOUR_ACCESS_TOKEN";
 	
 	private DUILayout vLayout;
 	private Vector2 size2, size3;
@@ -124,7 +125,7 @@ public class CreditsUI : MonoBehaviour {
 	}
 	
 	IEnumerator FetchData () {
-		WWW www = new WWW ("https://docs.google.com/document/export?format=txt&id=YOUR_DOCUMENT_ID&token=YOUR_ACCESS_TOKEN");
+		WWW www = new WWW (url);
 		yield return www;
 		
 		// A failed request still calls FillData, so the loader always hides and the list shows a

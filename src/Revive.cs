@@ -50,6 +50,11 @@ public class Revive : MonoBehaviour {
 		Destroy (gameObject);
 	}
 
+	// Receives the "Finish" sent above: fades the effect out before it is destroyed.
+	void Finish(){
+		StartCoroutine (changeAlpha());
+	}
+
 	private IEnumerator changeAlpha(){
 
 		Material mat = GetComponent<Renderer> ().material;

@@ -6,12 +6,13 @@ public class ServerTime : MonoBehaviour {
 
 	public static DateTime serverTime;
 	public static bool hasTime = false;
+	public string url = "http://game-server.example/BIO/GetServerTime";
 	void Start () {
 		StartCoroutine (TimeCheck ());
 	}
 
 	private IEnumerator TimeCheck(){
-		WWW www = new WWW ("http://game-server.example/BIO/GetServerTime");
+		WWW www = new WWW (url);
 		yield return www;
 		if (string.IsNullOrEmpty (www.error)) {
 			string serverDate = www.text;

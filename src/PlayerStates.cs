@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum PlayerStates {
+	Running,
+	Jumping,
+	Attacking,
+	JumpAndAttack,
+	Die
+}
