@@ -161,7 +161,7 @@ public class UICamera : MonoBehaviour
 			Vector3 scale = box.transform.lossyScale;
 			Vector3 c = box.transform.position + Vector3.Scale(scale, box.center);
 			Vector3 half = Vector3.Scale(scale, box.size) * 0.5f;
-			if (Mathf.Abs(p.x - c.x) <= Mathf.Abs(half.x) && Mathf.Abs(p.y - c.y) <= Mathf.Abs(half.y))
+			if (Mathf.Abs(p.x - c.x) < Mathf.Abs(half.x) && Mathf.Abs(p.y - c.y) < Mathf.Abs(half.y))
 				return true;
 		}
 		return false;

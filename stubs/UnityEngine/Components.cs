@@ -14,6 +14,7 @@ namespace UnityEngine
 		public float orthographicSize = 5;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;
+		public int cullingMask = -1;
 
 		// Fills its viewport rect of the target texture, or else of the screen buffer, with its
 		// background colour.
@@ -25,6 +26,14 @@ namespace UnityEngine
 			for (int y = (int)(rect.y * h); y < (int)((rect.y + rect.height) * h); y++)
 				for (int x = (int)(rect.x * w); x < (int)((rect.x + rect.width) * w); x++)
 					pixels[y * w + x] = backgroundColor;
+		}
+
+		// Whether the object's position is in this orthographic camera's view, on a layer it draws.
+		internal bool Sees(GameObject go)
+		{
+			Vector3 d = go.transform.position - transform.position;
+			float aspect = rect.width * Screen.width / (rect.height * Screen.height);
+			return (cullingMask & 1 << go.layer) != 0 && Mathf.Abs(d.y) <= orthographicSize && Mathf.Abs(d.x) <= orthographicSize * aspect;
 		}
 	}
 
@@ -134,6 +143,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material instance;
+		internal bool visible;
 
 		public Material material
 		{

@@ -305,14 +305,28 @@ namespace UnityEngine
 		}
 
 		// Each camera fills its viewport rect of the screen buffer, or its target texture, with its
-		// background colour; then OnDrawGizmos runs, as in the editor's scene view.
+		// background colour; a renderer that comes into or leaves every camera's view is told so;
+		// then OnDrawGizmos runs, as in the editor's scene view.
 		static void Render()
 		{
-			foreach (GameObject go in objects.ToArray())
+			List<Camera> cameras = new List<Camera>();
+			foreach (Camera cam in Object.FindObjectsOfType<Camera>())
 			{
-				Camera cam = go.GetComponent<Camera>();
-				if (cam != null && cam.enabled && go.inScene && go.activeInHierarchy)
+				if (cam.enabled)
+				{
 					cam.Render();
+					cameras.Add(cam);
+				}
+			}
+			foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
+			{
+				bool seen = cameras.Exists(cam => cam.Sees(r.gameObject));
+				if (seen != r.visible)
+				{
+					r.visible = seen;
+					foreach (Component c in r.gameObject.components.ToArray())
+						Call(c, seen ? "OnBecameVisible" : "OnBecameInvisible");
+				}
 			}
 			if (onRender != null)
 				onRender();
