@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The start of every test: a fresh engine stand-in with the host's scenes, a temporary
+// persistentDataPath, the plug-in stand-ins as on a new device, and the game's statics as at launch.
+public abstract class GameTest : IDisposable
+{
+	static readonly int port = StartServer();
+	protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	static int StartServer()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int free = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer.Server.Start(free);
+		return free;
+	}
+
+	protected GameTest()
+	{
+		StandIn.Reset();
+		StandIn.SetFolders(Path.Combine(AppContext.BaseDirectory, "Resources"), folder, folder);
+		FB.Reset();
+		OnePF.OpenIAB.SetBillingForTest(false, false);
+		UnityEngine.Advertisements.Advertisement.SetVideoReadyForTest(false);
+		GameState.state = GameState.States.Menu;
+		LevelController.currentLevel = 1;
+		ReviveUI.lightsForRevive = 1;
+		ServerTime.hasTime = false;
+		AudioController.IsMusic = AudioController.IsSound = true;
+		typeof(DailyBonusUI).GetField("bonusDelivered", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Scenes.Register(port);
+	}
+
+	public virtual void Dispose()
+	{
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+		Assert.Empty(StandIn.errors);
+	}
+
+	// Runs frames of 1/30 s.
+	protected static void Run(float seconds)
+	{
+		for (int i = 0; i < Math.Round(seconds * 30); i++)
+			StandIn.Frame(1f / 30);
+	}
+
+	// Taps a button by its label (or icon) through the host's lookup, then runs a second.
+	protected static void Tap(string name)
+	{
+		Assert.True(Scenes.Tap(name), "no active button " + name);
+		Run(1);
+	}
+
+	protected static List<string> Screen { get { return Scenes.Screen(); } }
+
+	// The Menu scene, past the instructions: the main menu.
+	protected static void StartMenu()
+	{
+		Application.LoadLevel("Menu");
+		Run(1);
+		Tap("TAP TO CONTINUE");
+	}
+
+	// A level of the game scene, started from the menu as LevelSelectionUI starts it.
+	protected static void StartLevel(int level)
+	{
+		StartMenu();
+		LevelController.currentLevel = level;
+		Application.LoadLevel("Scene1");
+		Run(0.5f);
+	}
+}
