@@ -48,6 +48,8 @@ public static class Program
 			Run(1);
 			Print();
 		}
+		// The engine saves the player's prefs when the application quits.
+		PlayerPrefs.Save();
 		GameServer.Server.Stop();
 	}
 

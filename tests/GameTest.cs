@@ -31,7 +31,7 @@ public abstract class GameTest : IDisposable
 		StandIn.Reset();
 		StandIn.SetFolders(Path.Combine(AppContext.BaseDirectory, "Resources"), folder, folder);
 		FB.Reset();
-		OnePF.OpenIAB.SetBillingForTest(false, false);
+		OnePF.OpenIAB.Reset();
 		UnityEngine.Advertisements.Advertisement.SetVideoReadyForTest(false);
 		GameState.state = GameState.States.Menu;
 		LevelController.currentLevel = 1;

@@ -4,20 +4,11 @@ using UnityEngine;
 
 namespace UnityAndroid {
 	public class MobilecoreAndroid {
-		private string devHash;
-		private int logLevel;
 		private GameObject callbackObject;
-		private object userProperties;
-		private string[] adUnits;
 		private bool stickeeShowing;
-		private int stickeePosition;
 
 		public MobilecoreAndroid(string devHash, int logLevel, GameObject callbackObject, object userProperties, string[] adUnits) {
-			this.devHash = devHash;
-			this.logLevel = logLevel;
 			this.callbackObject = callbackObject;
-			this.userProperties = userProperties;
-			this.adUnits = adUnits;
 			Debug.Log("MobilecoreAndroid: initialised with " + (adUnits == null ? 0 : adUnits.Length) + " ad units");
 		}
 
@@ -38,7 +29,6 @@ namespace UnityAndroid {
 		}
 
 		public void SetStickeezPosition(int position) {
-			stickeePosition = position;
 			Debug.Log("MobilecoreAndroid: SetStickeezPosition " + position);
 		}
 

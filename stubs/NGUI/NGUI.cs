@@ -77,7 +77,7 @@ public class UILabel : UIWidget
 			foreach (string line in text.Split('\n'))
 			{
 				longest = Mathf.Clamp(line.Length, longest, perLine);
-				rows += line.Length == 0 ? 1 : (line.Length + perLine - 1) / perLine;
+				rows += line.Length == 0 ? 1 : (line.Length - 1) / perLine + 1;
 			}
 			return new Vector2(longest * 0.5f, rows);
 		}

@@ -17,6 +17,13 @@ namespace OnePF {
 		public static event Action<Purchase> purchaseSucceededEvent;
 		public static event Action<int, string> purchaseFailedEvent;
 
+		internal static void Reset() {
+			billingSupportedEvent = null;
+			billingNotSupportedEvent = null;
+			purchaseSucceededEvent = null;
+			purchaseFailedEvent = null;
+		}
+
 		internal static void RaiseBillingSupported() {
 			if (billingSupportedEvent != null) {
 				billingSupportedEvent();
@@ -50,6 +57,12 @@ namespace OnePF {
 		public static void SetBillingForTest(bool billingSupported, bool purchaseSucceeds) {
 			OpenIAB.billingSupported = billingSupported;
 			OpenIAB.purchaseSucceeds = purchaseSucceeds;
+		}
+
+		// As on a new device: billing unsupported, and no subscriber left from an earlier run.
+		public static void Reset() {
+			SetBillingForTest(false, false);
+			OpenIABEventManager.Reset();
 		}
 
 		public static void init(Options options) {

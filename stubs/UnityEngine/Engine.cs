@@ -183,6 +183,12 @@ namespace UnityEngine
 			if (!obj)
 				return;
 			GameObject go = obj as GameObject;
+			if (!(obj is Component) && go == null)
+			{
+				// An asset (a texture): it is simply gone.
+				obj.destroyed = true;
+				return;
+			}
 			if (go == null)
 			{
 				Component c = (Component)obj;

@@ -204,7 +204,7 @@ namespace UnityEngine
 		static StandIn()
 		{
 			SetFolders(Path.Combine(AppContext.BaseDirectory, "Resources"), AppContext.BaseDirectory, Path.Combine(AppContext.BaseDirectory, "PersistentData"));
-			SetScreen(960, 640);
+			Reset();
 		}
 
 		// Exceptions thrown by the scripts during frames (logged, and the frame went on).
@@ -271,7 +271,8 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 		}
 
-		// Forgets every object, scene, prefab, timer and input, as a fresh start of the player.
+		// Forgets every object, scene, prefab, timer and input, and sets the default screen, as a
+		// fresh start of the player.
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -283,6 +284,7 @@ namespace UnityEngine
 			RenderTexture.active = null;
 			Social.Reset();
 			Application.loadedLevel = -1;
+			SetScreen(960, 640);
 		}
 	}
 }
