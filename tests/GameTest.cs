@@ -73,12 +73,20 @@ public abstract class GameTest : IDisposable
 		Tap("TAP TO CONTINUE");
 	}
 
-	// A level of the game scene, started from the menu as LevelSelectionUI starts it.
+	// A level of the game scene, unlocked and started from its card of the level selection.
 	protected static void StartLevel(int level)
 	{
+		PlayerPrefs.SetInt("Level", Math.Max(level, PlayerPrefs.GetInt("Level", 1)));
 		StartMenu();
-		LevelController.currentLevel = level;
-		Application.LoadLevel("Scene1");
+		PlayLevel(level);
+	}
+
+	// From the main menu: PLAY, then the level's card's PLAY.
+	protected static void PlayLevel(int level)
+	{
+		Tap("PLAY");
+		List<UIButtonMessage> plays = new List<UIButtonMessage>(UnityEngine.Object.FindObjectsOfType<UIButtonMessage>()).FindAll(b => b.GetComponent<Collider>().enabled && Scenes.ButtonNames(b).Contains("PLAY"));
+		plays[level - 1].SendMessage("OnClick");
 		Run(0.5f);
 	}
 }

@@ -150,15 +150,20 @@ namespace UnityEngine
 					// engine's own components keep all their data.
 					if (f.IsInitOnly || f.Name.Contains("k__BackingField") || !(f.IsPublic || engineType) || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour))
 						continue;
+					// The copy's parent is set by CloneTree; the clone's top stays a root.
+					if (f.DeclaringType == typeof(Transform) && f.Name == "parentTransform")
+						continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}
 			if (from is Transform)
 			{
 				Transform a = (Transform)from, b = (Transform)to;
-				b.localPosition = a.localPosition;
-				b.localRotation = a.localRotation;
-				b.localScale = a.localScale;
+				// The clone's top is a root: it takes the original's world pose, as in the engine.
+				bool root = b.parent == null;
+				b.localPosition = root ? a.position : a.localPosition;
+				b.localRotation = root ? a.rotation : a.localRotation;
+				b.localScale = root ? a.lossyScale : a.localScale;
 			}
 		}
 
