@@ -45,10 +45,14 @@ public class MenuTests : GameTest
 		return int.Parse(Screen.Single(s => s.Length > 0 && s.All(char.IsDigit)));
 	}
 
+	// Runs frames until done, for up to 10 s of real time (a WWW fetch runs in the background).
 	static void RunUntil(Func<bool> done)
 	{
-		for (int i = 0; i < 100 && !done(); i++)
+		for (int i = 0; i < 200 && !done(); i++)
+		{
 			Run(0.1f);
+			System.Threading.Thread.Sleep(50);
+		}
 	}
 
 	[Fact]
