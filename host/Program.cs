@@ -12,10 +12,7 @@ public static class Program
 {
 	public static void Main()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		GameServer.Server.Start(port);
 
 		Scenes.Register(port);
@@ -51,6 +48,16 @@ public static class Program
 		// The engine saves the player's prefs when the application quits.
 		PlayerPrefs.Save();
 		GameServer.Server.Stop();
+	}
+
+	// A loopback port that no one listens on.
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	// Runs frames of 1/30 s in real time.

@@ -105,31 +105,25 @@ public class BehaviourTests : GameTest
 	{
 		FieldInfo plugin = typeof(MobileCoreAd).GetField("mMobilecoreAndroid", BindingFlags.NonPublic | BindingFlags.Static);
 		plugin.SetValue(null, null);
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		MobileCoreAd ad = null;
+		string log = Output(() =>
 		{
-			MobileCoreAd ad = new GameObject("MobileCoreAd").AddComponent<MobileCoreAd>();
+			ad = new GameObject("MobileCoreAd").AddComponent<MobileCoreAd>();
 			Run(0.1f);
-			Assert.Contains("MobilecoreAndroid: initialised with 3 ad units", log.ToString());
 			MobileCoreAd.ShowStickee();
-			Assert.Contains("SetStickeezPosition 12", log.ToString());
 			MobileCoreAd.ShowInterstitial();
-			Assert.Equal("INTERSTITIAL_NO_CONNECTION", typeof(MobileCoreAd).GetField("offerwallCallbackString", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad));
 			StandIn.KeyUp(KeyCode.Escape);
 			Run(0.1f);
-			Assert.Contains("OnBackPressed, stickee hidden", log.ToString());
 			FbAudienceNetworkAndroid.LoadInterstitial();
 			FbAudienceNetworkAndroid.ShowInterstitial();
-			Assert.Contains("FbAudienceNetwork.LoadInterstitialAd", log.ToString());
-			Assert.Contains("FbAudienceNetwork.ShowInterstitialAd", log.ToString());
-		}
-		finally
-		{
-			Console.SetOut(console);
-			plugin.SetValue(null, null);
-		}
+		});
+		plugin.SetValue(null, null);
+		Assert.Contains("MobilecoreAndroid: initialised with 3 ad units", log);
+		Assert.Contains("SetStickeezPosition 12", log);
+		Assert.Equal("INTERSTITIAL_NO_CONNECTION", typeof(MobileCoreAd).GetField("offerwallCallbackString", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad));
+		Assert.Contains("OnBackPressed, stickee hidden", log);
+		Assert.Contains("FbAudienceNetwork.LoadInterstitialAd", log);
+		Assert.Contains("FbAudienceNetwork.ShowInterstitialAd", log);
 	}
 
 	// Job 24: DestroyOnFall (only once landed: > 1 s off the ground, or below y -10) and

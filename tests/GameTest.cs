@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -18,10 +17,7 @@ public abstract class GameTest : IDisposable
 
 	static int StartServer()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int free = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int free = Program.FreePort();
 		GameServer.Server.Start(free);
 		return free;
 	}
@@ -85,8 +81,23 @@ public abstract class GameTest : IDisposable
 	protected static void PlayLevel(int level)
 	{
 		Tap("PLAY");
-		List<UIButtonMessage> plays = new List<UIButtonMessage>(UnityEngine.Object.FindObjectsOfType<UIButtonMessage>()).FindAll(b => b.GetComponent<Collider>().enabled && Scenes.ButtonNames(b).Contains("PLAY"));
-		plays[level - 1].SendMessage("OnClick");
+		Buttons("PLAY")[level - 1].SendMessage("OnClick");
 		Run(0.5f);
+	}
+
+	// The active, enabled buttons of that name, in the order Scenes.Tap finds them.
+	protected static List<UIButtonMessage> Buttons(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UIButtonMessage>().Where(b => b.GetComponent<Collider>().enabled && Scenes.ButtonNames(b).Contains(name)).ToList();
+	}
+
+	// What the game prints while the action runs.
+	protected static string Output(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter text = new StringWriter();
+		Console.SetOut(text);
+		try { action(); } finally { Console.SetOut(old); }
+		return text.ToString();
 	}
 }

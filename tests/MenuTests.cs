@@ -9,27 +9,11 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	// The active, enabled buttons of that name, in the order Scenes.Tap finds them.
-	static List<UIButtonMessage> Buttons(string name)
-	{
-		return UnityEngine.Object.FindObjectsOfType<UIButtonMessage>().Where(b => b.GetComponent<Collider>().enabled && Scenes.ButtonNames(b).Contains(name)).ToList();
-	}
-
 	// Taps the last button of that name (a later card, or the popup in front), then runs a second.
 	static void TapLast(string name)
 	{
 		Buttons(name).Last().SendMessage("OnClick");
 		Run(1);
-	}
-
-	// What the game prints while the action runs.
-	static string Output(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter text = new StringWriter();
-		Console.SetOut(text);
-		try { action(); } finally { Console.SetOut(old); }
-		return text.ToString();
 	}
 
 	// A saved int, as a new process would read it back from the file.
