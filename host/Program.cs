@@ -1,5 +1,5 @@
 // The example host: does the engine's part. It starts the game-server stand-in, registers the
-// scenes and prefabs, loads "Menu" and runs 30 frames a second, reading one command a line:
+// scenes and prefabs, loads the first scene, "Splash", and runs 30 frames a second, reading one command a line:
 // a button's label (or icon) taps it, an empty line taps the screen centre, "back" presses Escape,
 // "wait N" runs N seconds, "quit" or the end of input exits. After each it prints the screen.
 using System;
@@ -16,8 +16,9 @@ public static class Program
 		GameServer.Server.Start(port);
 
 		Scenes.Register(port);
-		Application.LoadLevel("Menu");
-		Run(1);
+		Application.LoadLevel("Splash");
+		// The splash's loader opens "Menu" after a second.
+		Run(2);
 		Print();
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

@@ -1,6 +1,6 @@
 // The example host's scenes and prefabs: it does the engine's part, building the objects of the
-// "Menu" and "Scene1" scenes and the prefabs from the game's real components with their inspector
-// values. No art here: blank placeholder atlas, fonts, textures and audio clips.
+// "Splash", "Menu" and "Scene1" scenes and the prefabs from the game's real components with their
+// inspector values. No art here: blank placeholder atlas, fonts, textures and audio clips.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,7 @@ public static class Scenes
 		for (int i = 0; i < 5; i++)
 			Character(i, revive);
 
+		StandIn.RegisterScene("Splash", Splash);
 		StandIn.RegisterScene("Menu", Menu);
 		StandIn.RegisterScene("Scene1", Scene1);
 	}
@@ -76,7 +77,9 @@ public static class Scenes
 		return go;
 	}
 
-	static void Menu()
+	// The first scene: what lives through every scene (the UI root and the audio), and the
+	// full-screen splash, whose loader opens "Menu" after a second.
+	static void Splash()
 	{
 		GameObject root = new GameObject("UI Root");
 		root.layer = 5;
@@ -87,8 +90,6 @@ public static class Scenes
 		root.AddComponent<UICamera>();
 		root.AddComponent<KeepAlive>();
 
-		new GameObject("Global").AddComponent<Global>();
-
 		GameObject audio = new GameObject("Audio");
 		AudioController controller = audio.AddComponent<AudioController>();
 		controller.background = audio.AddComponent<AudioSource>();
@@ -97,6 +98,19 @@ public static class Scenes
 		controller.buttons.clip = clip;
 		audio.AddComponent<KeepAlive>();
 
+		GameObject splash = new GameObject("Splash");
+		splash.AddComponent<GUITexture>().texture = blank;
+		splash.AddComponent<GUITexturePorting>();
+		SceneLoader loader = splash.AddComponent<SceneLoader>();
+		loader.scene = "Menu";
+		loader.delay = 1;
+	}
+
+	// The menu, its UI under the kept root.
+	static void Menu()
+	{
+		GameObject root = UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject;
+		new GameObject("Global").AddComponent<Global>();
 		new GameObject("ServerTime").AddComponent<ServerTime>().url = serverUrl;
 		new GameObject("MobileCoreAd").AddComponent<MobileCoreAd>();
 		new GameObject("OpenIAB").AddComponent<OpenIABTest>();

@@ -209,21 +209,21 @@ public class BehaviourTests : GameTest
 		Assert.Equal(3, bob.transform.localPosition.x);
 	}
 
-	// Job 24: SceneLoader loads its scene after its delay; KeepAlive's object survives the load.
+	// Job 24: the splash's SceneLoader loads the menu after its delay; the KeepAlive objects (the
+	// UI root, the audio) survive the load, the splash does not.
 	[Fact]
 	public void Job24_SceneLoaderLoadsAfterDelayAndKeepAliveSurvives()
 	{
-		GameObject kept = new GameObject("Audio");
-		kept.AddComponent<KeepAlive>();
-		SceneLoader loader = new GameObject("Splash").AddComponent<SceneLoader>();
-		loader.scene = "Menu";
-		loader.delay = 1;
+		Application.LoadLevel("Splash");
+		Run(1f / 30);
+		GameObject splash = UnityEngine.Object.FindObjectOfType<GUITexturePorting>().gameObject;
 		Run(0.9f);
-		Assert.Equal(-1, Application.loadedLevel);
-		Run(0.2f);
+		Assert.Equal(new Rect(0, 0, 960, 640), splash.GetComponent<GUITexture>().pixelInset);
 		Assert.Equal(0, Application.loadedLevel);
-		Assert.False(loader);
-		Assert.True(kept);
+		Run(0.2f);
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.False(splash);
+		Assert.True(UnityEngine.Object.FindObjectOfType<UIRoot>() && AudioController.instance);
 	}
 
 	// Job 24: LoaderAnimation shows the loader prefab under the parent at its depth and size, and

@@ -61,11 +61,17 @@ public abstract class GameTest : IDisposable
 
 	protected static List<string> Screen { get { return Scenes.Screen(); } }
 
+	// The program's start: the splash, whose loader opens the Menu scene after a second.
+	protected static void StartGame()
+	{
+		Application.LoadLevel("Splash");
+		Run(2);
+	}
+
 	// The Menu scene, past the instructions: the main menu.
 	protected static void StartMenu()
 	{
-		Application.LoadLevel("Menu");
-		Run(1);
+		StartGame();
 		Tap("TAP TO CONTINUE");
 	}
 

@@ -293,7 +293,8 @@ public class GameplayTests : GameTest
 		Assert.DoesNotContain("Completed", Screen);
 	}
 
-	// Job 17: pause stops the game; RESUME goes on; MAINMENU returns to the menu.
+	// Job 17: pause stops the game; RESUME goes on; MAINMENU returns to the menu, with one UI
+	// root and one music.
 	[Fact]
 	public void Job17_PauseResumeAndMainMenu()
 	{
@@ -313,10 +314,18 @@ public class GameplayTests : GameTest
 		Assert.DoesNotContain("RESUME", Screen);
 		Tap("pause");
 		Tap("MAINMENU");
-		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(HudUI.instance == null);
 		Assert.DoesNotContain("[pause]", Screen);
+		// A second round: the root and the audio that live through the scenes stay single.
+		Tap("TAP TO CONTINUE");
+		PlayLevel(1);
+		Tap("pause");
+		Tap("MAINMENU");
+		Assert.Single(Object.FindObjectsOfType<UIRoot>());
+		Assert.Single(Object.FindObjectsOfType<AudioController>());
+		Assert.True(AudioController.instance.background.isPlaying);
 	}
 
 	// Job 18: each segment starts 1 to 2 past the last one's end, at its height; the ends stay
@@ -509,7 +518,7 @@ public class GameplayTests : GameTest
 		Assert.Equal(2000, PlayerPrefs.GetInt("Score1"));
 		Assert.Equal(20, Global.lightCount);
 		Tap("MAIN MENU");
-		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(1, Application.loadedLevel);
 	}
 
 	// The registry keeps a source's slot, gives a destroyed source's slot to the next one, and

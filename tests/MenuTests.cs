@@ -98,7 +98,7 @@ public class MenuTests : GameTest
 		Tap("PLAY");
 		Buttons("PLAY")[1].SendMessage("OnClick");
 		Run(1);
-		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(2, LevelController.currentLevel);
 		Assert.Contains("Level 2 / Avoid 3 enemies without killing any.", Screen);
 	}
@@ -321,8 +321,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void DailyBonusFirstTimeAtOnceThenOnlyAfterAFullDay()
 	{
-		Application.LoadLevel("Menu");
-		Run(1);
+		StartGame();
 		DateTime today = DateTime.Today;
 		ServerTime.serverTime = today;
 		ServerTime.hasTime = true;

@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-	// Job 1: the Menu scene starts, Global loads the saved state, the instructions show, and
+	// Job 1: the splash opens the Menu scene, Global loads the saved state, the instructions show, and
 	// TAP TO CONTINUE opens the main menu.
 	[Fact]
 	public void Job01_StartLoadsSavedStateAndInstructionsLeadToMainMenu()
@@ -12,8 +12,7 @@ public class StartTests : GameTest
 		PlayerPrefs.SetInt("CP2", 1);
 		PlayerPrefs.SetInt("CI", 2);
 		PlayerPrefs.SetInt("IsMusic", 0);
-		Application.LoadLevel("Menu");
-		Run(1);
+		StartGame();
 		Assert.Contains("TAP TO CONTINUE", Screen);
 		Assert.Equal(42, Global.lightCount);
 		Assert.Equal(new[] { 1, 0, 1, 0, 0 }, Global.purchasedCharacters);

@@ -168,6 +168,7 @@ namespace UnityEngine
 	public class GUITexture : Behaviour
 	{
 		public Rect pixelInset;
+		public Texture texture;
 	}
 
 	public class AudioClip : Object
