@@ -1,7 +1,8 @@
 // The example host: does the engine's part. It starts the game-server stand-in, registers the
-// scenes and prefabs, loads the first scene, "Splash", and runs 30 frames a second, reading one command a line:
-// a button's label (or icon) taps it, an empty line taps the screen centre, "back" presses Escape,
-// "wait N" runs N seconds, "quit" or the end of input exits. After each it prints the screen.
+// scenes and prefabs, loads the first scene, "Splash", and runs 30 frames a second, reading one
+// command a line: a button's label (or icon) taps it, an empty line taps the screen centre, "back"
+// presses Escape, "wait N" runs N seconds, "quit" or the end of input exits. After each it prints
+// the screen.
 using System;
 using System.Net;
 using System.Net.Sockets;

@@ -29,5 +29,10 @@ public class ArrowAttack : DAttackable{
 
 		// isPlaying stays true for releaseDelay plus 0.2 s.
 		_isPlaying = false;
+		yield return new WaitForSeconds (1f);
+
+		if((HudUI.instance != null) && (HudUI.instance.enable)){
+			HudUI.instance.ButtonVisibility (true);
+		}
 	}
 }

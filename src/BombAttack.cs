@@ -27,5 +27,10 @@ public class BombAttack : DAttackable{
 		yield return new WaitForSeconds (0.2f);
 
 		_isPlaying = false;
+		yield return new WaitForSeconds (1f);
+
+		if((HudUI.instance != null) && (HudUI.instance.enable)){
+			HudUI.instance.ButtonVisibility (true);
+		}
 	}
 }

@@ -36,5 +36,10 @@ public class DragonAttack : DAttackable {
 		arr.GetComponent<Rigidbody2D> ().AddForce (Vector2.right * 100f);
 		yield return new WaitForSeconds (1f);
 		_isPlaying = false;
+		yield return new WaitForSeconds (1f);
+
+		if((HudUI.instance != null) && (HudUI.instance.enable)){
+			HudUI.instance.ButtonVisibility (true);
+		}
 	}
 }

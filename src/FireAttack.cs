@@ -23,5 +23,10 @@ public class FireAttack : DAttackable{
 		PlayerController.instance.immortality = false;
 
 		_isPlaying = false;
+		yield return new WaitForSeconds (1f);
+
+		if((HudUI.instance != null) && (HudUI.instance.enable)){
+			HudUI.instance.ButtonVisibility (true);
+		}
 	}
 }

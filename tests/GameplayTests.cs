@@ -151,8 +151,9 @@ public class GameplayTests : GameTest
 	}
 
 	// Job 13: the sword makes the player immortal, zooms in and speeds up for attackTime, then
-	// all goes back and the attack button returns; fire is immortal for 2 s; arrow, bomb and
-	// dragon launch a clone that flies on.
+	// all goes back and the attack button returns; fire is immortal for 2 s, and its button
+	// returns 1 s later for a second attack; arrow, bomb and dragon launch a clone that flies on,
+	// and their buttons return too.
 	[Fact]
 	public void Job13_CharacterAttacks()
 	{
@@ -174,6 +175,10 @@ public class GameplayTests : GameTest
 		Assert.True(P.immortality);
 		Run(1.5f);
 		Assert.False(P.immortality);
+		Assert.DoesNotContain("[attack button]", Screen);
+		Run(1);
+		Tap("attack button");
+		Assert.True(P.immortality);
 		string[] shots = { "Arrow", "Bomb", "Fire" };
 		for (int i = 2; i < 5; i++)
 		{
@@ -184,6 +189,8 @@ public class GameplayTests : GameTest
 			float x = shot.position.x;
 			Run(0.3f);
 			Assert.True(shot.position.x > x, shots[i - 2]);
+			Run(1);
+			Assert.Contains("[attack button]", Screen);
 		}
 	}
 
