@@ -7,7 +7,7 @@ using OnePF;
 public class OpenIABTest : MonoBehaviour {
 
 	public static string[] PRICES = new string[] {"$0.99", "$4.99", "$9.99"};
-	private static string[] SKUS = new string[] {"com.mineto.dontfear.lights1000", "com.mineto.dontfear.lights10000", "com.mineto.dontfear.lights50000"};
+	private static string[] SKUS = new string[] {"lights1000", "lights10000", "lights50000"};
 	private static int[] LIGHTS = new int[] {1000, 10000, 50000};
 
 	private static bool isBillingSupported = false;

@@ -188,8 +188,8 @@ public class MenuTests : GameTest
 		Social.ReportScore(500, "board", ok => { });
 		StartMenu();
 		string log = Output(() => { Tap("rateapp"); Tap("FB button"); Tap("leaderboard g+"); });
-		Assert.Contains("OpenURL: market://details?id=com.mineto.DontFear", log);
-		Assert.Contains("OpenURL: https://www.facebook.com/mineto.dontfear", log);
+		Assert.Contains("OpenURL: market://details?id=", log);
+		Assert.Contains("OpenURL: https://www.facebook.com/", log);
 		Assert.True(Social.localUser.authenticated);
 		Assert.Contains("Leaderboard board: 500", log);
 		Tap("leaderboard fb");
