@@ -3,8 +3,8 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-	// Job 1: the splash opens the Menu scene, Global loads the saved state, the instructions show, and
-	// TAP TO CONTINUE opens the main menu.
+	// Job 1: the splash opens the Menu scene, Global loads the saved state, the instructions
+	// show, and TAP TO CONTINUE opens the main menu.
 	[Fact]
 	public void Job01_StartLoadsSavedStateAndInstructionsLeadToMainMenu()
 	{
