@@ -116,8 +116,14 @@ public class AnimationToPNG : MonoBehaviour
 			Time.timeScale = 0;
 			// ReadPixels must run after rendering has finished for this frame.
 			yield return new WaitForEndOfFrame();
+			// Frees the previous frame's textures; LateUpdate frees the last frame's once done.
+			DestroyImmediate(texb);
+			DestroyImmediate(texw);
+			DestroyImmediate(outputtex);
 			if (useRenderTexture)
 			{
+				DestroyImmediate(blackCamRenderTexture);
+				DestroyImmediate(whiteCamRenderTexture);
 				blackCamRenderTexture = new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32);
 				whiteCamRenderTexture = new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32);
 				blackCam.targetTexture = blackCamRenderTexture;

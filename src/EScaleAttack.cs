@@ -26,6 +26,7 @@ public class EScaleAttack : DAttackable {
 		plane.gameObject.SetActive (true);
 		yield return StartCoroutine(scaleTo(targetScale, scaleTime));
 		yield return 0; 
+		_isPlaying = false;
 	}
 	
 	//scale plane to the desired value

@@ -122,7 +122,7 @@ public class FBLeaderBoardUI : MonoBehaviour
 		// Hides the backdrop until its tween grows it from 0.7 to full size.
 		bmask.transform.localScale = Vector3.zero ;	
 		
-		// FillData runs asynchronously; the panel may already be destroyed by then.
+		// FillData runs asynchronously; if the panel is destroyed by then, it only hides the loader.
 		FB.API("/"+FB.AppId+"/scores",Facebook.HttpMethod.GET,FillData);
 	}
 	
@@ -139,7 +139,7 @@ public class FBLeaderBoardUI : MonoBehaviour
 		
 		// Hidden before the error check so a failed request does not leave the spinner running.
 		LoaderAnimation.Hide();		
-		if(!string.IsNullOrEmpty(result.Error)) {
+		if(this == null || !string.IsNullOrEmpty(result.Error)) {
 			return ;
 		}		
 

@@ -21,16 +21,15 @@ public class FbAudienceNetworkAndroid : MonoBehaviour {
 		}
 	}
 
-	public static void IsInterstitialLoaded()
+	public static bool IsInterstitialLoaded()
 	{
 		AndroidJNI.AttachCurrentThread();
 		using (AndroidJavaClass class2 = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
 		{
 			author = class2.CallStatic<string>("GetAuthor", new object[0]);
-			// The result is only cached in the private isAdLoaded, because this method returns
-			// nothing.
 			isAdLoaded = class2.CallStatic<bool>("IsAdAvailable", new object[0]);
 		}
+		return isAdLoaded;
 	}
 
 	public static void ShowInterstitial()

@@ -88,8 +88,6 @@ public class PlayerController : MonoBehaviour {
 			jumpTimer = 0;
 			jumpInput = 1;
 			Jump ();
-		} else {
-			jumpInput = 0;
 		}
 
 		// The timer only runs after a jump, and landing resets both values.
@@ -157,6 +155,8 @@ public class PlayerController : MonoBehaviour {
 		// away.
 		vel.y = Mathf.Clamp (vel.y, -5+(9*jumpInput), (4*((playerState == PlayerStates.Die)?0:1)));
 		GetComponent<Rigidbody2D> ().velocity = vel;
+		// The jump is spent here, so Updates before this step cannot drop it.
+		jumpInput = 0;
 	}
 
 	private void Jump(){

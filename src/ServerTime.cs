@@ -16,8 +16,11 @@ public class ServerTime : MonoBehaviour {
 		yield return www;
 		if (string.IsNullOrEmpty (www.error)) {
 			string serverDate = www.text;
-			// On a parse failure serverTime becomes DateTime.MinValue, yet hasTime is still set.
-			DateTime.TryParse (serverDate, out serverTime);
+			// A body that is not a date leaves the time unknown.
+			if (!DateTime.TryParse (serverDate, out serverTime)) {
+				hasTime = false;
+				yield break;
+			}
 			// Drops the time of day so only the date is kept.
 			serverTime = serverTime.Subtract (serverTime.TimeOfDay);
 			Debug.Log("Date: " +serverTime.ToString());

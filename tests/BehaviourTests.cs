@@ -67,7 +67,13 @@ public class BehaviourTests : GameTest
 		AnimationToPNG capture = new GameObject("Capture").AddComponent<AnimationToPNG>();
 		capture.folder = Path.Combine(folder, "png");
 		capture.framesToCapture = 2;
+		StandIn.Frame(1f / 30);
+		Texture2D[] first = Array.ConvertAll(new[] { "texb", "texw", "outputtex" }, n =>
+			(Texture2D)typeof(AnimationToPNG).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(capture));
+		Assert.DoesNotContain(null, first);
 		Run(0.2f);
+		// The next frame freed the first frame's textures.
+		Assert.All(first, t => Assert.True(t == null));
 		Assert.Equal(new[] { "0001.png", "0002.png" }, Array.ConvertAll(Directory.GetFiles(capture.folder), Path.GetFileName));
 		byte[] pixels = Pixels(Path.Combine(capture.folder, "0002.png"));
 		Assert.Equal(4 * 4 * 4, pixels.Length);

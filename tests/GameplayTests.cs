@@ -133,6 +133,18 @@ public class GameplayTests : GameTest
 		Assert.Contains("Level 3 / Kill 3 enemies in 60 seconds.", Screen);
 		Land();
 		Assert.True(Jumped());
+		// At 120 frames and 10 physics steps a second, Updates after the tap's come before the
+		// physics step, which still lifts the player.
+		Land();
+		Rigidbody2D body = P.GetComponent<Rigidbody2D>();
+		body.velocity = Vector2.zero;
+		Time.fixedDeltaTime = 0.1f;
+		StandIn.Mouse(new Vector2(480, 320), true);
+		for (int i = 0; i < 15; i++)
+			StandIn.Frame(1f / 120);
+		StandIn.Mouse(new Vector2(480, 320), false);
+		Time.fixedDeltaTime = 0.02f;
+		Assert.True(body.velocity.y > 0);
 		Tap("attack button");
 		Assert.Equal(PlayerStates.Attacking, P.playerState);
 		Assert.InRange(Ring().fillAmount, 0.5f, 0.8f);
@@ -201,7 +213,7 @@ public class GameplayTests : GameTest
 	{
 		StartLevel(3);
 		int runnable = 0, flying = 0;
-		bool attacked = false;
+		bool attacked = false, scaled = false;
 		for (int i = 0; i < 120; i++)
 		{
 			Run(0.1f);
@@ -210,13 +222,15 @@ public class GameplayTests : GameTest
 			{
 				if (e.attack is EScaleAttack) f++; else r++;
 				attacked |= e.attack.isPlaying;
+				// A flying enemy's attack ends once its plane has grown.
+				scaled |= e.attack is EScaleAttack && ((EScaleAttack)e.attack).plane.gameObject.activeSelf && !e.attack.isPlaying;
 			}
 			runnable = System.Math.Max(runnable, r);
 			flying = System.Math.Max(flying, f);
 		}
 		Assert.Equal(1, runnable);
 		Assert.True(flying >= 2);
-		Assert.True(attacked);
+		Assert.True(attacked && scaled);
 		Assert.True(LevelController.instance.EnemyAvoided > 0);
 		Collider2D enemy = Enemy();
 		float x = enemy.transform.position.x;

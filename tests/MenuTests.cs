@@ -66,6 +66,13 @@ public class MenuTests : GameTest
 	[Fact]
 	public void Job03_DailyBonusShowsAtOnceCollectsAndCloses()
 	{
+		// A server answer that is not a date leaves the time unknown.
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "time.txt"), "not a date");
+		ServerTime.serverTime = DateTime.Today;
+		new GameObject("ServerTime").AddComponent<ServerTime>().url = new Uri(Path.Combine(folder, "time.txt")).AbsoluteUri;
+		RunUntil(() => ServerTime.serverTime != DateTime.Today);
+		Assert.False(ServerTime.hasTime);
 		ServerTime.serverTime = DateTime.Today;
 		ServerTime.hasTime = true;
 		PlayerPrefs.SetInt("FTP", 1);
