@@ -145,19 +145,19 @@ public class CharacterSelectionUI : MonoBehaviour {
 		} else {
 			// SELECT
 			if (Global.purchasedCharacters[currentCharacter] == 0) {
-				// Deducting, selecting and marking as owned are all saved before the single Flush
+				// Deducting, selecting and marking as owned are all saved before the single Save
 				// below.
 				if (Global.lightCount >= costs[currentCharacter]) {
 					// purchase
 					Global.lightCount -= costs[currentCharacter];
-					AppPrefs.SetInt("Lights", Global.lightCount);
+					PlayerPrefs.SetInt("Lights", Global.lightCount);
 					// set
 					Global.currentCharacter = Global.characters[currentCharacter];
 					Global.currentCharacterIndex = currentCharacter;
-					AppPrefs.SetInt("CI", Global.currentCharacterIndex);
+					PlayerPrefs.SetInt("CI", Global.currentCharacterIndex);
 					// mark it
 					Global.purchasedCharacters[currentCharacter] = 1;
-					AppPrefs.SetInt("CP" + currentCharacter, 1);
+					PlayerPrefs.SetInt("CP" + currentCharacter, 1);
 					
 					MainMenu.CreateUI();
 				} else {
@@ -169,14 +169,14 @@ public class CharacterSelectionUI : MonoBehaviour {
 			} else {
 				Global.currentCharacter = Global.characters[currentCharacter];
 				Global.currentCharacterIndex = currentCharacter;
-				AppPrefs.SetInt("CI", Global.currentCharacterIndex);
+				PlayerPrefs.SetInt("CI", Global.currentCharacterIndex);
 				
 				MainMenu.CreateUI();
 			}
 			
 			// Runs for every select path, including the popup path, where nothing was changed
 			// here.
-			AppPrefs.Flush();
+			PlayerPrefs.Save();
 			// Destroyed on every path; the popup callback builds a fresh instance because
 			// OnDestroy clears the singleton.
 			Destroy(gameObject);

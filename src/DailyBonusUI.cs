@@ -29,7 +29,7 @@ public class DailyBonusUI : MonoBehaviour {
 	public static bool IsBonus () {
 		// No bonus before server time is known or while "FTP" is 0; these early returns leave the
 		// session flag unset so a later call can retry.
-		if (bonusDelivered || !ServerTime.hasTime || AppPrefs.GetInt("FTP", 0) == 0) {
+		if (bonusDelivered || !ServerTime.hasTime || PlayerPrefs.GetInt("FTP", 0) == 0) {
 			return false;
 		}
 		
@@ -39,10 +39,10 @@ public class DailyBonusUI : MonoBehaviour {
 		
 		// The first time, the time is saved and the popup shows at once; later, it shows only
 		// after at least one full day.
-		string str = AppPrefs.GetString("LDD", string.Empty);
+		string str = PlayerPrefs.GetString("LDD", string.Empty);
 		if (string.IsNullOrEmpty(str)) {
 			// Play the game for the first time
-			AppPrefs.SetString("LDD", ServerTime.serverTime.ToString());
+			PlayerPrefs.SetString("LDD", ServerTime.serverTime.ToString());
 		} else {
 			// Check difference
 			DateTime dt;
@@ -62,7 +62,7 @@ public class DailyBonusUI : MonoBehaviour {
 			
 			// Saved before the player collects, so closing without collecting still uses up that
 			// day.
-			AppPrefs.SetString("LDD", ServerTime.serverTime.ToString());
+			PlayerPrefs.SetString("LDD", ServerTime.serverTime.ToString());
 		}
 		
 		CreateUI();
@@ -105,7 +105,7 @@ public class DailyBonusUI : MonoBehaviour {
 		
 		// REWARDS
 		
-		int day = AppPrefs.GetInt("DBD", 1);
+		int day = PlayerPrefs.GetInt("DBD", 1);
 		
 		Vector2 holderSize = new Vector2(closeButton.GetComponent<UIImageButton>().target.transform.localScale.x * 1.3f, 
 		                                 closeButton.GetComponent<UIImageButton>().target.transform.localScale.y * 4.0f);
@@ -194,7 +194,7 @@ public class DailyBonusUI : MonoBehaviour {
 			return;
 		} else {
 			// Collect
-			AppPrefs.SetInt("DBD", AppPrefs.GetInt("DBD", 1) + 1);
+			PlayerPrefs.SetInt("DBD", PlayerPrefs.GetInt("DBD", 1) + 1);
 			Global.lightCount += amount;
 			Global.SaveLights();
 			

@@ -137,7 +137,7 @@ public class FreeLightUI : MonoBehaviour
 			if(FB.IsLoggedIn) {
 				// "fblist" holds a JSON array of ids already credited, and those ids are passed as
 				// the exclude list so they cannot be invited again.
-				string storedStr = AppPrefs.GetString("fblist",string.Empty);
+				string storedStr = PlayerPrefs.GetString("fblist",string.Empty);
 				List<object> storedList = new List<object>(0) ;
 				if(!string.IsNullOrEmpty(storedStr)) {
 					storedList = MiniJsonExtensions.arrayListFromJson(storedStr);
@@ -178,7 +178,7 @@ public class FreeLightUI : MonoBehaviour
 		if(dict != null && dict.ContainsKey("to")) {
 			List<object> managedRequestIds = (List<object>)dict["to"] ;
 			
-			string storedStr = AppPrefs.GetString("fblist",string.Empty);
+			string storedStr = PlayerPrefs.GetString("fblist",string.Empty);
 			List<object> friendIdList = new List<object>(0) ;
 			if(!string.IsNullOrEmpty(storedStr)) {
 				friendIdList = MiniJsonExtensions.arrayListFromJson(storedStr);
@@ -193,12 +193,12 @@ public class FreeLightUI : MonoBehaviour
 					friendIdList.Add(managedRequestIds[i]);
 				}
 			}
-			AppPrefs.SetString("fblist",MiniJsonExtensions.toJson(friendIdList));
+			PlayerPrefs.SetString("fblist",MiniJsonExtensions.toJson(friendIdList));
 			// 20 lights per new friend, so 3 new ids give 60, matching the "20 Each Friend" text.
 			Global.lightCount += 20*counter ;
-			AppPrefs.SetInt("Lights", Global.lightCount);
-			// Saves the id list and the light total together in one flush so they stay in step.
-			AppPrefs.Flush();
+			PlayerPrefs.SetInt("Lights", Global.lightCount);
+			// Saves the id list and the light total together in one save so they stay in step.
+			PlayerPrefs.Save();
 		}
 	}
 }

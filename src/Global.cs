@@ -32,26 +32,26 @@ public class Global : MonoBehaviour {
 	private const string LEADERBOARD_ID = "YOUR_LEADERBOARD_ID";
 
 	void Awake () {
-		lightCount = AppPrefs.GetInt ("Lights", 0);
+		lightCount = PlayerPrefs.GetInt ("Lights", 0);
 
 		purchasedCharacters = new int[characters.Length];
 		purchasedCharacters [0] = 1;
 		for (int i = 1; i < characters.Length; i++) {
-			purchasedCharacters [i] = AppPrefs.GetInt ("CP" + i, 0);
+			purchasedCharacters [i] = PlayerPrefs.GetInt ("CP" + i, 0);
 		}
 
-		currentCharacterIndex = Mathf.Clamp (AppPrefs.GetInt ("CI", 0), 0, characters.Length - 1);
+		currentCharacterIndex = Mathf.Clamp (PlayerPrefs.GetInt ("CI", 0), 0, characters.Length - 1);
 		currentCharacter = characters [currentCharacterIndex];
 
-		AudioController.IsMusic = AudioController.IsSound = (AppPrefs.GetInt ("IsMusic", 1) == 1);
+		AudioController.IsMusic = AudioController.IsSound = (PlayerPrefs.GetInt ("IsMusic", 1) == 1);
 
 		GameTextStyles.CreateGameStyles ();
 		LevelController.LoadLevels ();
 	}
 
 	public static void SaveLights(){
-		AppPrefs.SetInt ("Lights", lightCount);
-		AppPrefs.Flush ();
+		PlayerPrefs.SetInt ("Lights", lightCount);
+		PlayerPrefs.Save ();
 	}
 
 	/// <summary>
@@ -91,7 +91,7 @@ public class Global : MonoBehaviour {
 	public static void SaveScoreOnLeaderBoard(){
 		int total = 0;
 		for (int i = 1; i <= LevelController.MaxLevels; i++) {
-			total += AppPrefs.GetInt ("Score" + i, 0);
+			total += PlayerPrefs.GetInt ("Score" + i, 0);
 		}
 
 		if (FB.IsLoggedIn) {

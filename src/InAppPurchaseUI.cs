@@ -133,7 +133,7 @@ public class InAppPurchaseUI : MonoBehaviour
 			break ;
 		}
 		// Runs after every press, close included, saving whatever lightCount holds at that moment.
-		AppPrefs.SetInt("Lights", Global.lightCount);
-		AppPrefs.Flush();
+		PlayerPrefs.SetInt("Lights", Global.lightCount);
+		PlayerPrefs.Save();
 	}
 }

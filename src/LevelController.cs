@@ -84,8 +84,8 @@ public class LevelController : MonoBehaviour {
 		Invoke ("KillAllEnemies", 0.7f);
 
 		// Only unlocks forward: replaying an earlier level never lowers the saved level.
-		if (AppPrefs.GetInt ("Level", 1) <= currentLevel) {
-			AppPrefs.SetInt ("Level", currentLevel + 1);
+		if (PlayerPrefs.GetInt ("Level", 1) <= currentLevel) {
+			PlayerPrefs.SetInt ("Level", currentLevel + 1);
 		}
 
 

@@ -46,7 +46,7 @@ public class LevelSelectionUI : MonoBehaviour {
 		btn1.transform.localScale = Vector3.zero;
   		// Saved value is the highest unlocked level; it defaults to 1, so a fresh install has only
   		// the first level playable.
-  		LevelController.currentLevel = AppPrefs.GetInt ("Level", 1);
+  		LevelController.currentLevel = PlayerPrefs.GetInt ("Level", 1);
 
 		Vector2 size = new Vector2 (btn1.GetComponent<UIImageButton> ().target.transform.localScale.x * 1.3f,
 		                            btn1.GetComponent<UIImageButton> ().target.transform.localScale.y * 4);

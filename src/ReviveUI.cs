@@ -111,11 +111,11 @@ public class ReviveUI : MonoBehaviour
             // The cost doubles only after this revive has been paid at the old price.
             lightsForRevive *= 2;
 
-            AppPrefs.SetInt("Lights", Global.lightCount);
+            PlayerPrefs.SetInt("Lights", Global.lightCount);
             // DontRequireReceiver means a player object with no Reset handler gets no error.
             PlayerController.instance.gameObject.SendMessage("Reset", SendMessageOptions.DontRequireReceiver);
             GameState.state = GameState.States.Play;
-            AppPrefs.Flush();
+            PlayerPrefs.Save();
             Destroy(gameObject);
         }
         else

@@ -57,18 +57,18 @@ public class ScoreUI : MonoBehaviour
         // Every ShowUI call adds the reward to the total. CreateUI's instance check keeps this to
         // once per screen.
         Global.lightCount += lightCount;
-        AppPrefs.SetInt("Lights", Global.lightCount);
+        PlayerPrefs.SetInt("Lights", Global.lightCount);
         // The best score is stored per level under "Score" plus the level number. It is only
         // overwritten when beaten.
-        if (AppPrefs.GetInt("Score" + LevelController.currentLevel, 0) < LevelController.instance.Score)
+        if (PlayerPrefs.GetInt("Score" + LevelController.currentLevel, 0) < LevelController.instance.Score)
         {
-            AppPrefs.SetInt("Score" + LevelController.currentLevel, LevelController.instance.Score);
+            PlayerPrefs.SetInt("Score" + LevelController.currentLevel, LevelController.instance.Score);
         }
         // The last cell is read after the update, so on a new best it equals the current score.
-        var contentCells = new string[] { LevelController.instance.isLevelCleared ? "Completed" : "Failed", "" + lightCount, "" + LevelController.instance.Score, "" + AppPrefs.GetInt("Score" + LevelController.currentLevel) };
+        var contentCells = new string[] { LevelController.instance.isLevelCleared ? "Completed" : "Failed", "" + lightCount, "" + LevelController.instance.Score, "" + PlayerPrefs.GetInt("Score" + LevelController.currentLevel) };
         Global.SaveScoreOnLeaderBoard();
-        AppPrefs.SetInt("FTP", 1);
-        AppPrefs.Flush();
+        PlayerPrefs.SetInt("FTP", 1);
+        PlayerPrefs.Save();
 
         var stackLayout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Vertical, 0f);
         var moneyLabels = new GameObject[4];

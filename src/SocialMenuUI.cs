@@ -115,7 +115,7 @@ public class SocialMenuUI : MonoBehaviour
                 // is saved.
                 AudioController.IsMusic = AudioController.IsSound = !AudioController.IsMusic;
                 musicIcon.spriteName = AudioController.IsMusic ? "sound on" : "sound off";
-                AppPrefs.SetInt("IsMusic", AudioController.IsMusic ? 1 : 0);
+                PlayerPrefs.SetInt("IsMusic", AudioController.IsMusic ? 1 : 0);
                 break;
             case 4:
 

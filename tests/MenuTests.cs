@@ -207,7 +207,7 @@ public class MenuTests : GameTest
 		Assert.False(AudioController.IsMusic || AudioController.IsSound);
 		Assert.True(AudioController.instance.background.mute);
 		Assert.Contains("[sound off]", Screen);
-		Assert.Equal(0, AppPrefs.GetInt("IsMusic", 1));
+		Assert.Equal(0, PlayerPrefs.GetInt("IsMusic", 1));
 		Tap("credits");
 		RunUntil(() => Screen.Contains("CREDITS"));
 		Assert.Contains("CREDITS", Screen);
