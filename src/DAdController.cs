@@ -13,7 +13,7 @@ public static class DAdController {
 		FbAudienceNetworkAndroid.LoadInterstitial ();
 	}
 
-	public static void ShowStikee(){
+	public static void ShowStickee(){
 		MobileCoreAd.ShowStickee ();
 	}
 

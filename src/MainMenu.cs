@@ -25,7 +25,7 @@ public class MainMenu : MonoBehaviour {
 		ShowUI ();
 		SocialMenuUI.CreateUI ();
 		GameState.state = GameState.States.Menu;
-		DAdController.ShowStikee ();
+		DAdController.ShowStickee ();
 		// The news feed is delayed half a second, after the menu's own build.
 		Invoke ("DelayedCall", 0.5f);
 	}
