@@ -12,22 +12,22 @@ public class FbAudienceNetworkAndroid : MonoBehaviour {
 		// The thread is attached to the JVM before any Java call, so this also works off the main
 		// thread.
 		AndroidJNI.AttachCurrentThread();
-		using (AndroidJavaClass class2 = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
+		using (AndroidJavaClass audienceNetwork = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
 		{
 
 			// author is overwritten on every call and only the latest value is kept.
-			author = class2.CallStatic<string>("GetAuthor", new object[0]);
-			class2.CallStatic("LoadInterstitialAd", new object[] { placementId });
+			author = audienceNetwork.CallStatic<string>("GetAuthor");
+			audienceNetwork.CallStatic("LoadInterstitialAd", placementId);
 		}
 	}
 
 	public static bool IsInterstitialLoaded()
 	{
 		AndroidJNI.AttachCurrentThread();
-		using (AndroidJavaClass class2 = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
+		using (AndroidJavaClass audienceNetwork = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
 		{
-			author = class2.CallStatic<string>("GetAuthor", new object[0]);
-			isAdLoaded = class2.CallStatic<bool>("IsAdAvailable", new object[0]);
+			author = audienceNetwork.CallStatic<string>("GetAuthor");
+			isAdLoaded = audienceNetwork.CallStatic<bool>("IsAdAvailable");
 		}
 		return isAdLoaded;
 	}
@@ -35,11 +35,11 @@ public class FbAudienceNetworkAndroid : MonoBehaviour {
 	public static void ShowInterstitial()
 	{ 
 	 		AndroidJNI.AttachCurrentThread();
-			using (AndroidJavaClass class2 = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
+			using (AndroidJavaClass audienceNetwork = new AndroidJavaClass("com.darkd.fbaudiencenetwork.FbAudienceNetwork"))
 			{
 
-				author = class2.CallStatic<string>("GetAuthor", new object [0]);
-				class2.CallStatic("ShowInterstitialAd"); 
+				author = audienceNetwork.CallStatic<string>("GetAuthor");
+				audienceNetwork.CallStatic("ShowInterstitialAd"); 
 			}
  	}
 }
