@@ -20,10 +20,10 @@ public class BombAttack : DAttackable{
 	private IEnumerator attackFunc(){
 
 		yield return new WaitForSeconds (releaseDelay);
-		GameObject arr = Instantiate (bomb, bomb.transform.position, bomb.transform.rotation) as GameObject;
-		arr.SetActive (true);
+		GameObject clone = Instantiate (bomb, bomb.transform.position, bomb.transform.rotation) as GameObject;
+		clone.SetActive (true);
 		// The force is always toward world right, whatever the bomb rotation.
-		arr.GetComponent<Rigidbody2D> ().AddForce (Vector2.right*200);
+		clone.GetComponent<Rigidbody2D> ().AddForce (Vector2.right*200);
 		yield return new WaitForSeconds (0.2f);
 
 		_isPlaying = false;

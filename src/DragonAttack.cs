@@ -27,13 +27,13 @@ public class DragonAttack : DAttackable {
 		
 		// The clone appears at the template's own position. SetActive is needed because the
 		// template may be inactive.
-		GameObject arr =  Instantiate (
+		GameObject clone =  Instantiate (
 			fire,
 			fire.transform.position,
 			fire.transform.rotation
 			) as GameObject;
-		arr.SetActive (true);
-		arr.GetComponent<Rigidbody2D> ().AddForce (Vector2.right * 100f);
+		clone.SetActive (true);
+		clone.GetComponent<Rigidbody2D> ().AddForce (Vector2.right * 100f);
 		yield return new WaitForSeconds (1f);
 		_isPlaying = false;
 		yield return new WaitForSeconds (1f);

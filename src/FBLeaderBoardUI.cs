@@ -165,13 +165,13 @@ public class FBLeaderBoardUI : MonoBehaviour
 				// count.
 				labelScore.pivot = UIWidget.Pivot.Right ;
 								
-				DUILayout layoutLable = DUIComponent.CreateLayout(gameObject,DUILayout.Layout.Horizontal);
-				layoutLable.maxSize = size3 ;
-				layoutLable.AddChild(label);
-				layoutLable.AddChild(labelScore);
-				layoutLable.UpdateChildrenPosition();
-				layoutLable.transform.parent = bbutton.transform ;
-				DUIPosition.RelativePosition(layoutLable,button,DUIPosition.Position.FromCenter);
+				DUILayout layoutLabel = DUIComponent.CreateLayout(gameObject,DUILayout.Layout.Horizontal);
+				layoutLabel.maxSize = size3 ;
+				layoutLabel.AddChild(label);
+				layoutLabel.AddChild(labelScore);
+				layoutLabel.UpdateChildrenPosition();
+				layoutLabel.transform.parent = bbutton.transform ;
+				DUIPosition.RelativePosition(layoutLabel,button,DUIPosition.Position.FromCenter);
 				
 				vLayout.AddChild(bbutton);
 				// Rows are added at full scale; unlike the buttons they do not animate in.

@@ -69,7 +69,7 @@ public class LevelController : MonoBehaviour {
 
 	public int Score{
 		get{ return score;}
-		set{ score = value;;}
+		set{ score = value;}
 	}
 
 	public void LevelCompleted(){
@@ -131,39 +131,37 @@ public class LevelController : MonoBehaviour {
 
 		timer += Time.deltaTime;
 
-		// This local shadows the static levels list; within this method it means the goal was
-		// reached.
-		bool levels = false;
+		bool goalReached = false;
 		switch(type){
 		case LevelData.LevelType.KillEnemy:
 			labels[0].text = enemyKilled+"/"+typeTarget;
 			if(enemyKilled>=typeTarget){
-				levels = true;
+				goalReached = true;
 			}
 			break;
 		case LevelData.LevelType.AvoidEnemy:
 			labels[0].text = enemyAvoided+"/"+typeTarget;
 			if(enemyAvoided>=typeTarget){
-				levels = true;
+				goalReached = true;
 			}
 			break;
 		case LevelData.LevelType.CollectLights:
 			labels[0].text = lightsCollected+"/"+typeTarget;
 			if(lightsCollected>=typeTarget){
-				levels = true;
+				goalReached = true;
 			}
 			break;
 		case LevelData.LevelType.Survive:
 			// Counts down whole seconds, for example a target of 30 after 12.6 s shows 17.
 			labels[0].text = ""+(int)(typeTarget-timer);
 			if(timer>=typeTarget){
-				levels = true;
+				goalReached = true;
 			}
 			break;
 		case LevelData.LevelType.MakeScore:
 			labels[0].text = ""+score;
 			if(score>=typeTarget){
-				levels = true;
+				goalReached = true;
 			}
 			break;
 		}
@@ -209,7 +207,7 @@ public class LevelController : MonoBehaviour {
 		if (!withouts) {
 			ResetValues ();
 		} else {
-			if (levels && withins) {
+			if (goalReached && withins) {
 				LevelCompleted ();
 			} else if (!withins) {
 				LevelFailed ();

@@ -65,7 +65,7 @@ public class ObjectMaker : MonoBehaviour {
 	{
 		if (clampHeight) {
 			//randomize the array
-			randmizeIndexArray();
+			randomizeIndexArray();
 			//try, find out
 			for(int i=0;i<randIndex.Length;i++)
 			{
@@ -83,7 +83,7 @@ public class ObjectMaker : MonoBehaviour {
 			return objects [Random.Range (0, objects.Length)];
 		}
 	}
-	void randmizeIndexArray()
+	void randomizeIndexArray()
 	{
 		// Only the first half of the slots is swapped with random positions.
 		for(int i=0;i<randIndex.Length/2;i++)

@@ -71,15 +71,15 @@ public class ReviveUI : MonoBehaviour
         title.gameObject.RelativePosition(background, DUIPosition.Position.Top, .15f);
 
         var barSize = new Vector2(tempSprite.transform.localScale.x * 1f, tempSprite.transform.localScale.y / 3);
-        var fgSprite = DUIComponent.AddSprite(gameObject, atlas1, "white bg", 0, barSize);
-        fgSprite.type = UIBasicSprite.Type.Simple;
-        fgSprite.color = Color.gray;
         var bgSprite = DUIComponent.AddSprite(gameObject, atlas1, "white bg", 0, barSize);
+        bgSprite.type = UIBasicSprite.Type.Simple;
+        bgSprite.color = Color.gray;
+        var fgSprite = DUIComponent.AddSprite(gameObject, atlas1, "white bg", 0, barSize);
         // The filled sprite is the part that shrinks horizontally as sliderValue falls.
-        bgSprite.type = UIBasicSprite.Type.Filled;
-        bgSprite.fillDirection = UIBasicSprite.FillDirection.Horizontal;
+        fgSprite.type = UIBasicSprite.Type.Filled;
+        fgSprite.fillDirection = UIBasicSprite.FillDirection.Horizontal;
 
-        var slider = DUIComponent.AddSlider(gameObject, fgSprite, bgSprite, null);
+        var slider = DUIComponent.AddSlider(gameObject, bgSprite, fgSprite, null);
         slider.transform.parent = background.transform;
         slider.RelativePosition(background, DUIPosition.Position.Bottom, .4f);
         bar = slider.GetComponent<UISlider>();
@@ -89,14 +89,14 @@ public class ReviveUI : MonoBehaviour
         button.userData = 0;
         buttonPower.transform.parent = background.transform;
         buttonPower.RelativePosition(background, DUIPosition.Position.Bottom, .03f);
-        var lightSprite1p = DUIComponent.AddSprite(gameObject, atlas1, "light", 0);
+        var lightSprite = DUIComponent.AddSprite(gameObject, atlas1, "light", 0);
         var lightsLabel = DUIComponent.AddLabel(gameObject, font1, "" + lightsForRevive, GameTextStyles.MAIN_BUTTON);
-        var lightLayout1p = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, -lightSprite1p.transform.localScale.x * .0f);
-        lightLayout1p.AddChild(lightSprite1p);
-        lightLayout1p.AddChild(lightsLabel);
-        lightLayout1p.UpdateChildrenPosition();
-        lightLayout1p.transform.parent = buttonPower.transform;
-        lightLayout1p.gameObject.RelativePosition(background, DUIPosition.Position.FromCenter);
+        var lightLayout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, -lightSprite.transform.localScale.x * .0f);
+        lightLayout.AddChild(lightSprite);
+        lightLayout.AddChild(lightsLabel);
+        lightLayout.UpdateChildrenPosition();
+        lightLayout.transform.parent = buttonPower.transform;
+        lightLayout.gameObject.RelativePosition(background, DUIPosition.Position.FromCenter);
         DUIAnimation.ScaleFromTo(background, 1, Vector3.zero, Vector3.one, Easing.Bounce.easeOut);
         // Start at zero scale so the panel does not show at full size before the bounce tween
         // runs.

@@ -71,26 +71,26 @@ public class ScoreUI : MonoBehaviour
         PlayerPrefs.Save();
 
         var stackLayout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Vertical, 0f);
-        var moneyLabels = new GameObject[4];
+        var rows = new GameObject[4];
         for (var i = 0; i < 4; ++i)
         {
             var elementButton = DUIComponent.AddButton(gameObject, atlas1, "white bg", "white bg", null, string.Empty, 0, buttonSize);
-            var moneyButton = elementButton.GetComponent<UIButtonMessage>();
+            var rowMessage = elementButton.GetComponent<UIButtonMessage>();
 
-            var containText = DUIComponent.AddLabel(gameObject, font1, labelContents[i], GameTextStyles.MAIN_BLACK);
-            var moneyText = DUIComponent.AddLabel(gameObject, font1, contentCells[i], GameTextStyles.MAIN_BLACK);
-            moneyText.pivot = UIWidget.Pivot.Right;
+            var titleText = DUIComponent.AddLabel(gameObject, font1, labelContents[i], GameTextStyles.MAIN_BLACK);
+            var valueText = DUIComponent.AddLabel(gameObject, font1, contentCells[i], GameTextStyles.MAIN_BLACK);
+            valueText.pivot = UIWidget.Pivot.Right;
 
             var layout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, 0f);
             layout.maxSize = buttonSize1;
-            layout.AddChild(containText);
-            layout.AddChild(moneyText);
+            layout.AddChild(titleText);
+            layout.AddChild(valueText);
             layout.UpdateChildrenPosition();
             layout.transform.parent = elementButton.transform;
-            layout.RelativePosition(moneyButton, DUIPosition.Position.FromCenter);
+            layout.RelativePosition(rowMessage, DUIPosition.Position.FromCenter);
 
             stackLayout.AddChild(elementButton);
-            moneyLabels[i] = elementButton;
+            rows[i] = elementButton;
         }
         stackLayout.UpdateChildrenPosition();
         stackLayout.transform.parent = background.transform;
@@ -99,16 +99,16 @@ public class ScoreUI : MonoBehaviour
         // On failure the SHARE slot is empty and skipped, but the loop index still feeds userData.
         // The buttons therefore keep the values 0, 1 and 2 that OnButtonPressed switches on, even
         // when only two are shown.
-        var ButtonNameArray = new string[] { LevelController.instance.isLevelCleared ? "NEXT" : "RETRY", LevelController.instance.isLevelCleared ? "SHARE" : string.Empty, "MAIN MENU" };
+        var buttonNames = new string[] { LevelController.instance.isLevelCleared ? "NEXT" : "RETRY", LevelController.instance.isLevelCleared ? "SHARE" : string.Empty, "MAIN MENU" };
         var buttonLayout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, 0f);
-        for (var i = 0; i < ButtonNameArray.Length; ++i)
+        for (var i = 0; i < buttonNames.Length; ++i)
         {
-            if(string.IsNullOrEmpty(ButtonNameArray[i]))
+            if(string.IsNullOrEmpty(buttonNames[i]))
                 continue;
             var startButton = DUIComponent.AddButton(gameObject, atlas1, "button brown", "button grey", gameObject, "OnButtonPressed", 0);
             var buttonMsg = startButton.GetComponent<UIButtonMessage>();
             buttonMsg.userData = i;
-            var startButtonLabel = DUIComponent.AddLabel(gameObject, font1, ButtonNameArray[i], GameTextStyles.MAIN_BUTTON);
+            var startButtonLabel = DUIComponent.AddLabel(gameObject, font1, buttonNames[i], GameTextStyles.MAIN_BUTTON);
             startButtonLabel.transform.parent = startButton.transform;
             startButtonLabel.RelativePosition(buttonMsg, DUIPosition.Position.FromCenter);
 
@@ -128,12 +128,12 @@ public class ScoreUI : MonoBehaviour
         // This has to run after mainLayout has placed the rows, since each row's resting position
         // is read here. Each row starts two screen heights lower and slides up. Row 0 starts at 1
         // s and row 3 at 2.5 s.
-        for (var i = 0; i < moneyLabels.Length; ++i)
+        for (var i = 0; i < rows.Length; ++i)
         {
-            var to = moneyLabels[i].transform.localPosition;
+            var to = rows[i].transform.localPosition;
             to.y -= 2 * Screen.height;
-            DUIAnimation.PositionFrom(moneyLabels[i], 1, to, Easing.Exponential.easeOut, UITweener.Style.Once, 1 + i * .5f);
-            moneyLabels[i].transform.localPosition = to;
+            DUIAnimation.PositionFrom(rows[i], 1, to, Easing.Exponential.easeOut, UITweener.Style.Once, 1 + i * .5f);
+            rows[i].transform.localPosition = to;
         }
         DUIAnimation.ScaleFromTo(background, 1, new Vector3(.7f, .7f, 1), Vector3.one, Easing.Bounce.easeOut);
         background.transform.localScale = Vector3.zero;

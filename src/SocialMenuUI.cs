@@ -37,9 +37,9 @@ public class SocialMenuUI : MonoBehaviour
     {
 
         var layout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, 0f);
-        var spriteName = new string[] { "rateapp", "leaderboard", "leaderboard"};
+        var spriteNames = new string[] { "rateapp", "leaderboard", "leaderboard"};
         // Badge drawn over each icon. Slot 0 has none, which is why only i > 0 adds one.
-        var spriteName1 = new string[] { "", "fb", "g+"};
+        var badgeNames = new string[] { "", "fb", "g+"};
 
         for (var i = 0; i < 3; ++i)
         {
@@ -47,15 +47,15 @@ public class SocialMenuUI : MonoBehaviour
             // The first row uses userData 0 to 2: rate, leaderboard 0 and leaderboard 1.
             button.GetComponent<UIButtonMessage>().userData = i;
 
-            var sprite = DUIComponent.AddSprite(gameObject, atlas1, spriteName[i], 1);
+            var sprite = DUIComponent.AddSprite(gameObject, atlas1, spriteNames[i], 1);
             sprite.transform.parent = button.transform;
             sprite.RelativePosition(button.GetComponent<UIButtonMessage>(), DUIPosition.Position.FromCenter);
 
             if (i > 0)
             {
-                var sprite1 = DUIComponent.AddSprite(gameObject, atlas1, spriteName1[i], 1);
-                sprite1.transform.parent = button.transform;
-                sprite1.RelativePosition(button.GetComponent<UIButtonMessage>(), DUIPosition.Position.TopLeft, .1f, .1f);
+                var badge = DUIComponent.AddSprite(gameObject, atlas1, badgeNames[i], 1);
+                badge.transform.parent = button.transform;
+                badge.RelativePosition(button.GetComponent<UIButtonMessage>(), DUIPosition.Position.TopLeft, .1f, .1f);
             }
 
             layout.AddChild(button);
@@ -70,14 +70,14 @@ public class SocialMenuUI : MonoBehaviour
         layout.transform.position += Vector3.right * 2000;
 
         layout = DUIComponent.CreateLayout(gameObject, DUILayout.Layout.Horizontal, 0f);
-        var spriteName1_1 = new string[] { AudioController.IsMusic ? "sound on" : "sound off", "credits", "FB button" };
+        var secondRowSpriteNames = new string[] { AudioController.IsMusic ? "sound on" : "sound off", "credits", "FB button" };
         for (var i = 0; i < 3; ++i)
         {
             var button = DUIComponent.AddButton(gameObject, atlas1, "small button brown", "small button grey", gameObject, "OnButtonPressed", 0);
             // Offset by 3 so the second row maps to cases 3 to 5.
             button.GetComponent<UIButtonMessage>().userData = i + 3;
 
-            var sprite = DUIComponent.AddSprite(gameObject, atlas1, spriteName1_1[i], 1);
+            var sprite = DUIComponent.AddSprite(gameObject, atlas1, secondRowSpriteNames[i], 1);
             sprite.transform.parent = button.transform;
             sprite.RelativePosition(button.GetComponent<UIButtonMessage>(), DUIPosition.Position.FromCenter);
 
