@@ -129,7 +129,7 @@ public class BorderUI : MonoBehaviour {
 		isRunning = true;
 		// Duration is one tenth of a second per unit of change, clamped to 0.1 to 2 seconds; e.g.
 		// 0 to 50 takes 2 seconds, 0 to 5 takes 0.5.
-		float duration = Mathf.Clamp(Mathf.Abs((final - (float)start) / 10.0f), 0.1f, 2.0f);
+		float duration = Mathf.Clamp(Mathf.Abs((final - start) / 10.0f), 0.1f, 2.0f);
 
 		float value = start;
 		float dir = (final > start)? 1 : -1;

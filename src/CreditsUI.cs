@@ -149,7 +149,7 @@ public class CreditsUI : MonoBehaviour {
 		string[] strings = data.Split (new char[]{'\n'});
 		
 		for (int i = 0; i < strings.Length; i ++) {
-			UILabel label = DUIComponent.AddLabel(gameObject, font1, strings[i].ToString (), GameTextStyles.MAIN_DESCRIPTION, 11);
+			UILabel label = DUIComponent.AddLabel(gameObject, font1, strings[i], GameTextStyles.MAIN_DESCRIPTION, 11);
 			label.lineWidth = (int)size2.x;
 			label.pivot = UIWidget.Pivot.Top;
 			

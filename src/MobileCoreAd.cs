@@ -28,7 +28,7 @@ public class MobileCoreAd : MonoBehaviour, MobilecoreCallbackListener, Mobilecor
 			//optional: set the UserProperties:
 			MobilecoreUserProperties userProperties = new MobilecoreUserProperties();
 			userProperties.setAgeRange(15, 40);
-			userProperties.setGender(3);
+			userProperties.setGender(MobilecoreUserProperties.GENDER_BOTH);
 
 			//initialize Plugin:
 			mMobilecoreAndroid = new MobilecoreAndroid(DEV_HASH, 0, gameObject, userProperties, new String[] {"INTERSTITIAL", "DIRECT_TO_MARKET", "STICKEEZ"});
